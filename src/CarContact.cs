@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Facebook.Unity;
 using UnityEngine.UI;
 using GameAnalyticsSDK;
 using AppodealAds.Unity.Api;
