@@ -639,7 +639,7 @@ public class ShopManager : MonoBehaviour, IPointerClickHandler
                 Equiped();
                 fireworkSpawn();
             }
-            else if (unlockedCars < CarsInShop.Count-1)
+            else if (unlockedCars < CarsInShop.Count)
             {
                 UnlockRandom();
             }
