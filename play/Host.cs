@@ -140,7 +140,7 @@ public class Host
             {
                 Console.WriteLine($"  text {go.name}: \"{mesh.text}\" at {position}");
             }
-            if (go.GetComponent<Image>() is Image image && (image.sprite != null || image.fillAmount < 1 || image.color.g < 1))
+            if (go.GetComponent<Image>() is Image image)
             {
                 Console.WriteLine($"  image {go.name}: {image.sprite?.name} fill {image.fillAmount:0.00} colour {image.color}");
             }
