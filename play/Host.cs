@@ -131,34 +131,35 @@ public class Host
         }
         foreach (var go in Engine.ActiveObjects())
         {
+            string name = go.transform.parent == null ? go.name : go.transform.parent.name + "/" + go.name;
             string position = go.transform.position.ToString();
             if (go.GetComponent<Text>() is Text text)
             {
-                Console.WriteLine($"  text {go.name}: \"{text.text}\"");
+                Console.WriteLine($"  text {name}: \"{text.text}\"");
             }
             if (go.GetComponent<TextMesh>() is TextMesh mesh)
             {
-                Console.WriteLine($"  text {go.name}: \"{mesh.text}\" at {position}");
+                Console.WriteLine($"  text {name}: \"{mesh.text}\" at {position}");
             }
             if (go.GetComponent<Image>() is Image image)
             {
-                Console.WriteLine($"  image {go.name}: {image.sprite?.name} fill {image.fillAmount:0.00} colour {image.color}");
+                Console.WriteLine($"  image {name}: {image.sprite?.name} fill {image.fillAmount:0.00} colour {image.color}");
             }
             if (go.name.EndsWith("Panel") || go.name.EndsWith("Button") || go.name.Contains("Light") || go.name.StartsWith("Police"))
             {
-                Console.WriteLine($"  {go.name}{(go.name.StartsWith("Police") ? " at " + position : "")}");
+                Console.WriteLine($"  {name}{(go.name.StartsWith("Police") ? " at " + position : "")}");
             }
             if (go.GetComponent<Animation>() is Animation animation && animation.playing != null)
             {
-                Console.WriteLine($"  animation {go.name}: {animation.playing} speed {animation[animation.playing].speed}");
+                Console.WriteLine($"  animation {name}: {animation.playing} speed {animation[animation.playing].speed}");
             }
             if (go.GetComponent<ParticleSystem>() is ParticleSystem particles && particles.isPlaying)
             {
-                Console.WriteLine($"  particles {go.name} at {position}");
+                Console.WriteLine($"  particles {name} at {position}");
             }
             if (go.GetComponent<AudioSource>() is AudioSource audio)
             {
-                Console.WriteLine($"  sound {go.name}: {audio.clip?.name} volume {audio.volume}{(audio.isPlaying ? " playing" : "")}");
+                Console.WriteLine($"  sound {name}: {audio.clip?.name} volume {audio.volume}{(audio.isPlaying ? " playing" : "")}");
             }
         }
     }
