@@ -65,7 +65,7 @@ public static class GameScene
         contact.coinsInOneGameTextLose = Label("loseCoinsText", contact.LosePanel, "");
         contact.scoreLose = Label("loseScoreText", contact.LosePanel, "");
         contact.continueBut = Obj("continueButton", contact.LosePanel);
-        contact.collectX2Button = Obj("x2Button", contact.LosePanel);
+        contact.collectX2Button = Obj("x2Button", contact.LosePanel).Inactive();
         Obj("restartButton", contact.LosePanel);
         contact.LosePanel.Inactive();
         contact.winPanel = Obj("winPanel", canvas);

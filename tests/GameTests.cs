@@ -248,6 +248,7 @@ public class GameTests : PlayTest
     public void DoubleCoinsByVideoAddsTheRunsCoinsOnceMore()
     {
         StartLevel(2, ("Coins", 10));
+        Assert.False(Contact.collectX2Button.activeSelf);
         Object.Instantiate(Spawn.coinPrefab, Car.transform.position + new Vector3(0, 1.5f, 0), Quaternion.identity);
         Run("wait 1");
         Assert.True(Contact.collectX2Button.activeSelf);
