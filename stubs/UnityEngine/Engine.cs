@@ -66,9 +66,9 @@ namespace UnityEngine
             building = true;
             scenes[index]();
             building = false;
-            foreach (var go in objects.ToList())
+            foreach (var root in objects.Where(o => o.transform.parent == null).ToList())
             {
-                Activated(go);
+                Activated(root);
             }
         }
 
