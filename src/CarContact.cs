@@ -96,7 +96,6 @@ public class CarContact : MonoBehaviour {
             {
                 // Setting lose keeps the emergencyLights loop running until something clears it.
                 lose = true;
-                sessionNum++;
                 if (SettingsSound.vibrate == 1)
                 {
                     Handheld.Vibrate();
@@ -106,12 +105,13 @@ public class CarContact : MonoBehaviour {
 
                 Vector2 pos = collision.contacts[0].point;
                 Instantiate(sparkParticle, pos, Quaternion.identity);
-                coinsInOneGameTextLose.text = coinInOneGame.ToString();
-                scoreLose.text = Score.score.ToString();
-                // firstContact keeps repeated cone hits from starting Lose again after the first
-                // crash.
+                // firstContact keeps repeated cone hits from counting, from showing the score that
+                // Lose has zeroed, or from starting Lose again after the first crash.
                 if (!firstContact)
                 {                    
+                    coinsInOneGameTextLose.text = coinInOneGame.ToString();
+                    scoreLose.text = Score.score.ToString();
+                    sessionNum++;
                     StartCoroutine(Lose());
                 }
             }

@@ -179,6 +179,12 @@ public class GameTests : PlayTest
     public void HittingAConeBringsThePoliceAndTheLosePanel()
     {
         StartLevel(2, ("Score", 5));
+        // A second pair of cones where the car crashes: two cones touched at once are one crash.
+        for (int i = 0; i < 2; i++)
+        {
+            var cone = Spawn.Traps[1].transform.GetChild(i);
+            Object.Instantiate(cone.gameObject, cone.position, Quaternion.identity);
+        }
         Crash();
         Assert.Contains("Handheld.Vibrate", Output);
         Assert.True(Car.GetComponent<AudioSource>().isPlaying);
@@ -192,6 +198,7 @@ public class GameTests : PlayTest
         Run("wait 0.1");
         Assert.NotNull(Find("LosePanel"));
         Assert.Equal("7", Find<Text>("loseScoreText").text);
+        Assert.NotNull(Find("continueButton"));
         Assert.Equal(Car.transform.position.y + 2, Find("Police(Clone)").transform.position.y, 3);
         Assert.True(Blinks("policeLight1") && Blinks("policeLight2"));
     }
