@@ -176,10 +176,18 @@ public class CarMove : MonoBehaviour
         {
             rbPlayer.velocity = Vector2.zero;
             moveSpeed = 0;
-            if (Input.GetKeyDown(KeyCode.R))
-            {
-                ContinueGameForVideo();
-            }
+        }
+    }
+
+    /// <summary>
+    /// In a development build R continues without a video; a key press is read in Update, since
+    /// a frame may have no FixedUpdate.
+    /// </summary>
+    private void Update()
+    {
+        if (CarContact.lose && Debug.isDebugBuild && Input.GetKeyDown(KeyCode.R))
+        {
+            ContinueGameForVideo();
         }
     }
 

@@ -167,16 +167,15 @@ public class ShopManager : MonoBehaviour, IPointerClickHandler
         CarsInShop[CarNum].GetComponent<Animation>().Play();
     }
     /// <summary>
-    /// R clears all saved data and E adds 1000 coins; both run in every build that contains this
-    /// component.
+    /// R clears all saved data and E adds 1000 coins; both only in a development build.
     /// </summary>
     private void Update()
     {
-        if (Input.GetKeyDown(KeyCode.R))
+        if (Debug.isDebugBuild && Input.GetKeyDown(KeyCode.R))
         {
             PlayerPrefs.DeleteAll();
         }
-        if (Input.GetKeyDown(KeyCode.E))
+        if (Debug.isDebugBuild && Input.GetKeyDown(KeyCode.E))
         {
             moneyManager.Coins += 1000;
         }

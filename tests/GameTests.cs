@@ -241,10 +241,14 @@ public class GameTests : PlayTest
         Assert.True(cone == null);
         Assert.Equal(passed, Score.score);
 
-        // The button is offered once a scene; the R key still continues.
+        // The button is offered once a scene; the R key still continues, in a development build only.
         Crash(CarMove.trapNum);
         Run("wait 1.8");
         Assert.Null(Find("continueButton"));
+        Debug.isDebugBuild = false;
+        Run("key R", "wait 0.05");
+        Debug.isDebugBuild = true;
+        Assert.True(CarContact.lose);
         Run("key R", "wait 0.05");
         Assert.False(CarContact.lose);
         DriftAt(CarMove.trapNum, 0.5f);

@@ -107,9 +107,14 @@ public class MenuTests : PlayTest
     }
 
     [Fact]
-    public void KeyEAddsAThousandCoinsOnceAndKeyRClearsWhatIsSaved()
+    public void KeyEAddsAThousandCoinsOnceAndKeyRClearsWhatIsSavedInADevelopmentBuildOnly()
     {
         Start(("Coins", 5), ("bought3", 1));
+        Debug.isDebugBuild = false;
+        Run("key E", "key R", "wait 0.1");
+        Debug.isDebugBuild = true;
+        Assert.Equal(5, moneyManager.Coins);
+        Assert.True(PlayerPrefs.HasKey("bought3"));
         Run("key E", "wait 0.1");
         Assert.Equal(1005, moneyManager.Coins);
         Run("key R", "wait 0.1");

@@ -137,12 +137,11 @@ namespace UnityEngine
                 SendAll("FixedUpdate");
                 Physics2D.Step();
                 inFixedUpdate = false;
-                Input.fixedKeys.Clear();
             }
             Time.time += scaled;
             Time.frameDeltaTime = scaled;
             SendAll("Update");
-            Input.updateKeys.Clear();
+            Input.Clear();
             foreach (var coroutine in coroutines.ToList())
             {
                 if (coroutine.owner.destroyed)

@@ -26,23 +26,14 @@ namespace UnityEngine
 
     public static class Input
     {
-        internal static readonly HashSet<KeyCode> fixedKeys = new HashSet<KeyCode>();
-        internal static readonly HashSet<KeyCode> updateKeys = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
 
-        /// <summary>Pressed by the host: down for the next FixedUpdate pass and the next Update pass.</summary>
-        public static void Press(KeyCode key)
-        {
-            fixedKeys.Add(key);
-            updateKeys.Add(key);
-        }
+        /// <summary>Pressed by the host: down for the whole of the next frame.</summary>
+        public static void Press(KeyCode key) => keys.Add(key);
 
-        internal static void Clear()
-        {
-            fixedKeys.Clear();
-            updateKeys.Clear();
-        }
+        internal static void Clear() => keys.Clear();
 
-        public static bool GetKeyDown(KeyCode key) => (Engine.inFixedUpdate ? fixedKeys : updateKeys).Contains(key);
+        public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
     }
 
     /// <summary>Saved ints, kept in a file in the working folder so they survive a restart.</summary>
@@ -75,6 +66,12 @@ namespace UnityEngine
 
     public static class Debug
     {
+        /// <summary>A development build: true in the Debug configuration, as in the editor; false in Release.</summary>
+#if DEBUG
+        public static bool isDebugBuild = true;
+#else
+        public static bool isDebugBuild = false;
+#endif
         public static void Log(object message) => Console.WriteLine(message);
         /// <summary>Draws nothing: there is no scene view.</summary>
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
