@@ -33,7 +33,7 @@ public class LevelSystem : MonoBehaviour
 
         levelText.text = Level.ToString();
         nextLvlText.text = (Level + 1).ToString();
-        GameAnalytics.NewProgressionEvent(GAProgressionStatus.Complete, "Level" + Level.ToString());
+        GameAnalytics.NewProgressionEvent(GAProgressionStatus.Start, "Level" + Level.ToString());
     }
     private void Update()
     {

@@ -162,7 +162,7 @@ public class ShopManager : MonoBehaviour, IPointerClickHandler
         for (int i = 0; i < CarsInShop.Count; i++)
         {
             CarsInShop[i].GetComponent<Animation>().Stop();
-            CarsInShop[i].transform.localScale = new Vector2(1f, 1f);
+            CarsInShop[i].transform.localScale = new Vector3(1f, 1f, 1f);
         }
         CarsInShop[CarNum].GetComponent<Animation>().Play();
     }
