@@ -197,7 +197,7 @@ public class CarMove : MonoBehaviour
     public void ContinueGameButton()
     {
         AdsManager.rewardNum = 0;
-        Appodeal.show(128);
+        Appodeal.show(Appodeal.REWARDED_VIDEO);
         GameAnalytics.NewProgressionEvent(GAProgressionStatus.Complete, "ContinueGame");
     }
 

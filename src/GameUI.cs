@@ -44,7 +44,7 @@ public class GameUI : MonoBehaviour
     {
         // Reward index 2 marks this as the coin-doubling reward.
         AdsManager.rewardNum = 2;
-        AppodealAds.Unity.Api.Appodeal.show(128);
+        AppodealAds.Unity.Api.Appodeal.show(AppodealAds.Unity.Api.Appodeal.REWARDED_VIDEO);
         GameAnalytics.NewProgressionEvent(GAProgressionStatus.Complete, "CollectX2");
     }
 

@@ -58,6 +58,6 @@ public class MenuUI : MonoBehaviour
     {
         // Reward index 1 marks this as the shop coin reward.
         AdsManager.rewardNum = 1;
-        AppodealAds.Unity.Api.Appodeal.show(128);
+        AppodealAds.Unity.Api.Appodeal.show(AppodealAds.Unity.Api.Appodeal.REWARDED_VIDEO);
     }
 }
