@@ -7,8 +7,6 @@ public class CameraSize : MonoBehaviour
     {
         // Aspect is height over width, e.g. 1920/1080 = 1.78, giving a size of about 6.2, so the
         // visible width stays constant across screens.
-        float c = (float)Screen.height / (float)Screen.width;
-        float d = c * 3.48902f;
-        Camera.main.orthographicSize = d;
+        Camera.main.orthographicSize = (float)Screen.height / Screen.width * 3.48902f;
     }
 }

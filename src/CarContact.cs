@@ -150,8 +150,7 @@ public class CarContact : MonoBehaviour {
     }
     void winTextSpawn()
     {
-        TextMesh _winText;
-        _winText = Instantiate(winText, transform.position + new Vector3(0, 1.2f, 0), Quaternion.identity) as TextMesh;
+        TextMesh _winText = Instantiate(winText, transform.position + new Vector3(0, 1.2f, 0), Quaternion.identity);
         _winText.GetComponent<MeshRenderer>().sortingOrder = 105;
         _winText.text = textsWin[Random.Range(0, textsWin.Length)];
         Destroy(_winText.gameObject, 0.7f);

@@ -233,8 +233,8 @@ public class CarMove : MonoBehaviour
             transform.position = new Vector2(-1.5f,
                                              spawnTraps.Traps[trapNum].transform.position.y - 5);
         }
-        transform.rotation = Quaternion.Euler(0, 0, 0);
-        carDirection.rotation = Quaternion.Euler(0, 0, 0);
+        transform.rotation = Quaternion.identity;
+        carDirection.rotation = Quaternion.identity;
         for (int i = 0; i < carContact.emergLights.Length; i++)
         {
             carContact.emergLights[i].SetActive(false); 

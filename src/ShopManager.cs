@@ -190,7 +190,7 @@ public class ShopManager : MonoBehaviour, IPointerClickHandler
     }
     void Start()
     {
-        GameAnalyticsSDK.GameAnalytics.Initialize();
+        GameAnalytics.Initialize();
         menuUI = Camera.main.GetComponent<MenuUI>();
         // Must be read before PriceActive and Equiped, which both depend on CarNum.
         CarNum = PlayerPrefs.GetInt("CarNum");
