@@ -40,15 +40,15 @@ public class CarContact : MonoBehaviour {
     public TextMesh winText;
     static int winCount;
     static int loseCount;
-    int sessionNum;
+    int crashCount;
 
     // Start is called before the first frame update
     void Start() {
         GameAnalytics.Initialize();
 
-        // sessionNum counts crashes in this scene; the continue button is offered only while it is
+        // crashCount counts crashes in this scene; the continue button is offered only while it is
         // exactly 1, so a run can be continued once.
-        sessionNum = 0;
+        crashCount = 0;
         carAudio = GetComponent<CarAudioManager>();
         coinInOneGame = 0;
 
@@ -72,7 +72,7 @@ public class CarContact : MonoBehaviour {
             {
                 collectX2Button.SetActive(true);
             }
-            if(sessionNum == 1)
+            if(crashCount == 1)
             {
                 continueBut.SetActive(true);
             }
@@ -111,7 +111,7 @@ public class CarContact : MonoBehaviour {
                 {                    
                     coinsInOneGameTextLose.text = coinInOneGame.ToString();
                     scoreLose.text = Score.score.ToString();
-                    sessionNum++;
+                    crashCount++;
                     StartCoroutine(Lose());
                 }
             }

@@ -28,10 +28,10 @@ public class CarMove : MonoBehaviour
     public GameObject smokeParticle;
     public bool moveToPark;
     public Transform parkTarget;
-    float S;
-    float d;
+    float startDistance;
+    float trapHeight;
     bool oneTime;
-    bool ones;
+    bool parked;
     public static int trapNum;
     LayerMask trapLayer;
 
@@ -55,7 +55,7 @@ public class CarMove : MonoBehaviour
         turnSpeed = Mathf.Clamp(maxTurnSpeed * 0.8f + maxTurnSpeed * 0.04f * (LevelSystem.Level - 1), 0, maxTurnSpeed);
         Debug.Log(speed + " " + turnSpeed);
 
-        ones = false;
+        parked = false;
         trapNum = 0;
         levelSystem = Camera.main.GetComponent<LevelSystem>();
         spawnTraps = Camera.main.GetComponent<spawnTraps>();
@@ -74,19 +74,18 @@ public class CarMove : MonoBehaviour
         }
 
         smokeParticle = GameObject.Find("smokeParticle");
-        // S is the starting distance to the trap and d is the trap's height, both used for the
-        // slowdown in FixedUpdate.
-        S = spawnTraps.Traps[trapNum].transform.position.y - transform.position.y;
-        d = spawnTraps.Traps[trapNum].transform.position.y;
+        // The starting distance to the trap and the trap's height set the slowdown in FixedUpdate.
+        startDistance = spawnTraps.Traps[trapNum].transform.position.y - transform.position.y;
+        trapHeight = spawnTraps.Traps[trapNum].transform.position.y;
         trapLayer = LayerMask.GetMask("Cone");
     }
     private void FixedUpdate()
     {
         if (transform.position.y < (spawnTraps.Traps[trapNum].transform.position.y + 1) && CarCtrlMix.moveSpeedUp == false && CarContact.lose == false)
         {
-            // moveSpeed = S / x = d - y + 1, so speed falls with the gap left: at 3 units from the
-            // trap it is 4, at the trap it is 1.
-            float x = S / (d - transform.position.y + 1);
+            // moveSpeed = startDistance / x = trapHeight - y + 1, so speed falls with the gap left:
+            // at 3 units from the trap it is 4, at the trap it is 1.
+            float x = startDistance / (trapHeight - transform.position.y + 1);
 
             // The prompt appears within 1 unit of the trap; off level 1 the tutorial parts under
             // it are hidden.
@@ -100,7 +99,7 @@ public class CarMove : MonoBehaviour
                 }
                 tapAndHold.SetActive(true);
             }
-            moveSpeed = S / x;
+            moveSpeed = startDistance / x;
         }
 
         // Reaching the height of the last trap switches the car to parking.
@@ -116,13 +115,13 @@ public class CarMove : MonoBehaviour
 
             if (transform.position.x == parkTarget.position.x)
             {
-                if (transform.position.y == parkTarget.position.y && ones == false)
+                if (transform.position.y == parkTarget.position.y && parked == false)
                 {
                     carContact.Finish();
                     Instantiate(fireworkPrefab, 
                                 new Vector2(0, Camera.main.transform.position.y + 4), 
                                 Quaternion.identity);
-                    ones = true;
+                    parked = true;
                 }
             }
             // Sound, animation and effects start only once per parking, kept by oneTime.
@@ -219,9 +218,9 @@ public class CarMove : MonoBehaviour
         ctrlMix.angle = 0;
         moveSpeed = 2.5f;
 
-        // Abs keeps S positive even if the car has already gone past the trap.
-        S = Mathf.Abs(spawnTraps.Traps[trapNum].transform.position.y - transform.position.y);
-        d = spawnTraps.Traps[trapNum].transform.position.y;
+        // Abs keeps startDistance positive even if the car has already gone past the trap.
+        startDistance = Mathf.Abs(spawnTraps.Traps[trapNum].transform.position.y - transform.position.y);
+        trapHeight = spawnTraps.Traps[trapNum].transform.position.y;
 
         if (transform.position.x > 0)
         {

@@ -61,7 +61,7 @@ public class ShopManager : MonoBehaviour, IPointerClickHandler
             // while the content slides to the new page.
             snapScrolling.canSearch = false;
             snapScrolling.selectedPanID = panNum;
-            StartCoroutine(fireWorkSpawn());
+            StartCoroutine(delayedFireworkSpawn());
         }
     }
 
@@ -111,7 +111,7 @@ public class ShopManager : MonoBehaviour, IPointerClickHandler
     /// The one second delay gives the snap scroll time to reach the page before the effect appears
     /// at the car's position.
     /// </summary>
-    IEnumerator fireWorkSpawn()
+    IEnumerator delayedFireworkSpawn()
     {
         yield return new WaitForSeconds(1f);
         Instantiate(firework, CarsInShop[CarNum].transform.position, Quaternion.identity);
