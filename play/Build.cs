@@ -1,4 +1,5 @@
-// Helpers that the two scene builders share: objects placed under a parent, and placeholder sprites.
+// Helpers that the two scene builders share: objects placed under a parent, particle prefabs and
+// placeholder sprites.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -31,6 +32,14 @@ static class Build
         var label = Obj(name, parent, x, y).With<Text>();
         label.text = text;
         return label;
+    }
+
+    /// <summary>A prefab of a particle effect that plays from the moment it is made.</summary>
+    public static GameObject Particles(string name)
+    {
+        var go = Engine.Prefab(Obj(name));
+        go.With<ParticleSystem>().Play();
+        return go;
     }
 
     public static Sprite[] Sprites(string prefix, int count, float width = 1, float height = 1) =>

@@ -119,13 +119,6 @@ public static class GameScene
         roads.roadPrefabs = new[] { Engine.Prefab(Road(null)) };
     }
 
-    static GameObject Particles(string name)
-    {
-        var go = Engine.Prefab(Obj(name));
-        go.With<ParticleSystem>().Play();
-        return go;
-    }
-
     static Collider2D Trigger(GameObject go, float width, float height)
     {
         var box = go.With<Collider2D>();

@@ -73,8 +73,7 @@ public static class MenuScene
         shop.moreCoinsText.text = "MORE COINS NEEDED";
         moreCoins.With<MeshRenderer>();
         moreCoins.With<winTextMove>();
-        shop.firework = Engine.Prefab(Obj("firework"));
-        shop.firework.With<ParticleSystem>().Play();
+        shop.firework = Particles("firework");
         shopPanel.Inactive();
     }
 }
